@@ -87,8 +87,8 @@ public class ScreenshotController : MonoBehaviour {
 
 		// The path used is the last one Directory.GetFiles returns.
 		string[] PhotoPaths = Directory.GetFiles(Application.persistentDataPath, "*.jpeg", SearchOption.TopDirectoryOnly);
-		// With no jpeg present, nothing is shared and no trophies are taken.
-		if (PhotoPaths.Length == 0) {
+		// With no jpeg present, or fewer than 5 trophies, nothing is shared and no trophies are taken.
+		if (PhotoPaths.Length == 0 || PlayerPrefs.GetInt ("Trofeos") < 5) {
 			isProcessing = false;
 			yield break;
 		}
@@ -114,8 +114,7 @@ public class ScreenshotController : MonoBehaviour {
 			
 			AndroidJavaObject jChooser = intentClass.CallStatic<AndroidJavaObject>("createChooser", intentObject, "Help Me");
 			currentActivity.Call ("startActivity", jChooser);
-			// Charged once the chooser starts, even if the user cancels it. The balance is not
-			// checked again at this point.
+			// Charged once the chooser starts, even if the user cancels it.
 			PlayerPrefs.SetInt("Trofeos",PlayerPrefs.GetInt("Trofeos") - 5);
 		}   
 		isProcessing = false;

@@ -225,6 +225,10 @@ public class GameTests
 		Engine.RunUntilIdle();
 		Assert.Single(Directory.GetFiles(data, "*.jpeg"));
 		Assert.Equal(0, PlayerPrefs.GetInt("Trofeos"));
+
+		scene.screenshotController.askFriend();
+		Engine.RunUntilIdle();
+		Assert.Equal(0, PlayerPrefs.GetInt("Trofeos"));
 	}
 
 	[Fact]
