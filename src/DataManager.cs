@@ -235,7 +235,7 @@ public class DataManager : MonoBehaviour {
 	public void shareApp(Button b){
 		string url = "https://www.facebook.com/sharer/sharer.php?u=" + Uri.EscapeUriString ("http://play.google.com/store/apps/details?id=" + Application.identifier);
 		Application.OpenURL(url);
-		PlayerPrefs.SetInt("Trofeos",PlayerPrefs.GetInt("Trofeos") + 20);
+		PlayerPrefs.SetInt("Trofeos",PlayerPrefs.GetInt("Trofeos") + tipFB);
 		PlayerPrefs.SetString("ShareApp","true");
 		b.interactable = false;
 	}
@@ -315,7 +315,7 @@ public class DataManager : MonoBehaviour {
 	public void downloadNBA(Button b)
 	{
 		Application.OpenURL("http://play.google.com/store/apps/details?id=com.example.otherapp");
-		PlayerPrefs.SetInt("Trofeos",PlayerPrefs.GetInt("Trofeos") + 60);
+		PlayerPrefs.SetInt("Trofeos",PlayerPrefs.GetInt("Trofeos") + tipDownloadApp);
 		PlayerPrefs.SetString("DownloadNBA","true");
 		b.interactable = false;
 	}

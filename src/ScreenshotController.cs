@@ -25,7 +25,7 @@ public class ScreenshotController : MonoBehaviour {
 	{
 		// The 5-trophy check happens here, but the deduction happens only after the share sheet
 		// opens.
-		if (PlayerPrefs.GetInt ("Trofeos") >= 5) {
+		if (PlayerPrefs.GetInt ("Trofeos") >= tipShare) {
 			// Both coroutines start in the same frame. Sharing waits 0.1 s and then the end of a
 			// frame before it looks for files.
 			StartCoroutine (CaptureScreen ());	
@@ -88,7 +88,7 @@ public class ScreenshotController : MonoBehaviour {
 		// The path used is the last one Directory.GetFiles returns.
 		string[] PhotoPaths = Directory.GetFiles(Application.persistentDataPath, "*.jpeg", SearchOption.TopDirectoryOnly);
 		// With no jpeg present, or fewer than 5 trophies, nothing is shared and no trophies are taken.
-		if (PhotoPaths.Length == 0 || PlayerPrefs.GetInt ("Trofeos") < 5) {
+		if (PhotoPaths.Length == 0 || PlayerPrefs.GetInt ("Trofeos") < tipShare) {
 			isProcessing = false;
 			yield break;
 		}
@@ -115,7 +115,7 @@ public class ScreenshotController : MonoBehaviour {
 			AndroidJavaObject jChooser = intentClass.CallStatic<AndroidJavaObject>("createChooser", intentObject, "Help Me");
 			currentActivity.Call ("startActivity", jChooser);
 			// Charged once the chooser starts, even if the user cancels it.
-			PlayerPrefs.SetInt("Trofeos",PlayerPrefs.GetInt("Trofeos") - 5);
+			PlayerPrefs.SetInt("Trofeos",PlayerPrefs.GetInt("Trofeos") - tipShare);
 		}   
 		isProcessing = false;
 	}
