@@ -58,9 +58,8 @@ public class DataManager : MonoBehaviour {
 	void RequestBanner()
 	{
 		Debug.Log("Banner");
-		string appId = "ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX";
-		BannerView bannerView;
-        bannerView = new BannerView(appId, AdSize.Banner, AdPosition.Bottom);
+		string adUnitId = "ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX";
+        BannerView bannerView = new BannerView(adUnitId, AdSize.Banner, AdPosition.Bottom);
         AdRequest request = new AdRequest.Builder().Build();
         bannerView.LoadAd(request);
 	}
